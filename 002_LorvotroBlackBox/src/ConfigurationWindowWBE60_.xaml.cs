@@ -972,6 +972,8 @@ namespace Lorvotro.BlackBox{
         {
             System.Windows.Forms.Cursor.Current = System.Windows.Forms.Cursors.WaitCursor;
             GetRangeSliderValue();
+            cfg_info.dev_info.MODEL_NAME = new byte[32];
+            Encoding.ASCII.GetBytes(tbModelName.Text, 0, Math.Min(tbModelName.Text.Length, 32), cfg_info.dev_info.MODEL_NAME, 0);
             MakeConfigFile(cfgFileName);
             System.Windows.Forms.Cursor.Current = System.Windows.Forms.Cursors.Default;
             this.Close();
