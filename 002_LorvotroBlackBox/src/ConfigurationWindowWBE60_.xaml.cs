@@ -201,14 +201,14 @@ namespace Lorvotro.BlackBox{
                 if (wbe60_file_check == false)
                 {  //손상된 파일 체크
 
-                    String wbe60_folderPath = cfgFileName;
+                    String wbe60_folderPath = cfgFileName.EndsWith("\\") ? cfgFileName + "config.dat" : cfgFileName;
 
                     int wbe60_directoryIdx = wbe60_folderPath.LastIndexOf("config.dat");
 
                     String wbe60_toRootPath = wbe60_folderPath.Substring(0, wbe60_directoryIdx);
                     String wbe60_toBackupPath = wbe60_toRootPath + "config_back.dat";
 
-                    FileInfo old_wbe60_file = new FileInfo(cfgFileName); //기존 손상파일 백업
+                    FileInfo old_wbe60_file = new FileInfo(wbe60_folderPath); //기존 손상파일 백업
                     FileInfo new_wbe60_file = new FileInfo(wbe60_toBackupPath); //백업파일 덮어쓰기 
 
                     if (old_wbe60_file.Exists)
@@ -229,6 +229,7 @@ namespace Lorvotro.BlackBox{
 
                     cfgFileName = wbe60_toRootPath;
                     MainWindow.cfgFileExist = false;
+                    ConfigInit_WBE60();
                     SetDefault_WBE60();
                     SetDefaultVideo_WBE60();
                     SetConfigValue_WBE60();
@@ -558,6 +559,11 @@ namespace Lorvotro.BlackBox{
 
                 br.Close();
                 fs.Close();
+
+                if (crc_calc != crc_read)
+                {
+                    return false;
+                }
 
                 SetConfigValue_WBE60();
                 return true;

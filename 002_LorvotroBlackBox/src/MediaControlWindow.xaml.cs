@@ -48,7 +48,7 @@ namespace Lorvotro.BlackBox
             double x = p.X;
             double y = p.Y;
 
-            if (y < this.Top)
+            if (y < this.ActualHeight)
             {
                 this.Visibility = Visibility.Visible;
             }

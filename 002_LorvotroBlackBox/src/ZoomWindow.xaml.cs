@@ -151,6 +151,7 @@ namespace Lorvotro.BlackBox
         public void SetBimtmapCnt()
         {
             currentfullPath = currentPath + "\\zoomcap.jpg";
+            myBitmap.StreamSource.Dispose();
             this.myBitmap = new BitmapImage();
 
             myBitmap.BeginInit();
