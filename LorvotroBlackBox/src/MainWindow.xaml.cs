@@ -295,7 +295,7 @@ namespace Lorvotro.BlackBox
             if (zoomWindowOn && zoomWindow.IsLoaded)
             {
                 SaveZoomCapture();
-                zoomWindow.SetBimtmapCnt();
+                zoomWindow.SetBitmapCnt();
             }
         }
         #endregion

@@ -145,10 +145,10 @@ namespace Lorvotro.BlackBox
         }
 
         /// <summary>
-        /// SetBimtmapCnt
+        /// SetBitmapCnt
         ///  ZOOM화면 비트맵 정보
         /// </summary>
-        public void SetBimtmapCnt()
+        public void SetBitmapCnt()
         {
             currentfullPath = currentPath + "\\zoomcap.jpg";
             myBitmap.StreamSource.Dispose();
