@@ -132,10 +132,7 @@ namespace Lorvotro.BlackBox{
 
                 for (bit = 0; bit < 8; bit++)
                 {
-                    int crc_value = (int)crc32_info.CRC & 0x00000001;
-                    bool crc_bool = Convert.ToBoolean(crc_value);
-
-                    if (crc_bool)
+                    if ((crc32_info.CRC & 0x00000001) != 0)
                     {
                         crc32_info.CRC = (crc32_info.CRC >> 1) ^
                                            0xEDB88320;
@@ -221,7 +218,7 @@ namespace Lorvotro.BlackBox{
                         {
                             old_wbe60_file.MoveTo(wbe60_toBackupPath);
                         }
-                        catch (Exception eex)
+                        catch (Exception)
                         {
 
                         }
@@ -263,15 +260,8 @@ namespace Lorvotro.BlackBox{
         private void SetConfigValue_WBE60()
         {
 
-            tbModelName.Text = Encoding.ASCII.GetString(cfg_info.dev_info.MODEL_NAME);
-            Encoding euc_kr = Encoding.ASCII;
-
-
-            string coding = euc_kr.GetString(cfg_info.dev_info.MODEL_NAME);
-            int str_len = strlen2(coding);
-
-            string str_return = coding.Substring(0, str_len);
-            tbModelName.Text = str_return;
+            string coding = Encoding.ASCII.GetString(cfg_info.dev_info.MODEL_NAME);
+            tbModelName.Text = coding.Substring(0, strlen2(coding));
 
             if (cfg_info.nStatus_UseEventMode == 0)
                 cbbMode.SelectedIndex = 0;
@@ -415,15 +405,8 @@ namespace Lorvotro.BlackBox{
             string serial_number = "";
             string firmware_version = "";
 
-            model_name = Encoding.ASCII.GetString(cfg_info.dev_info.MODEL_NAME);
-            Encoding euc_kr = Encoding.ASCII;
-
-
-            string coding = euc_kr.GetString(cfg_info.dev_info.MODEL_NAME);
-            int str_len = strlen2(coding);
-
-            string str_return = coding.Substring(0, str_len);
-            model_name = str_return;
+            string coding = Encoding.ASCII.GetString(cfg_info.dev_info.MODEL_NAME);
+            model_name = coding.Substring(0, strlen2(coding));
 
             firmware_version = firmware_version + cfg_info.dev_info.VERSION_MAJOR;
             firmware_version = firmware_version + "." + cfg_info.dev_info.VERSION_MINOR1;
@@ -612,7 +595,7 @@ namespace Lorvotro.BlackBox{
             }
 
 
-            for (int i = 0; i < 5; i++)
+            for (int i = 0; i < MAXCAMERA_COUNT; i++)
             {
                 bw.Write(cfg_info.camera_config[i].nVideoResolution);
                 bw.Write(cfg_info.camera_config[i].nVideoQuality);
@@ -918,9 +901,7 @@ namespace Lorvotro.BlackBox{
             }
             else if (combo == cbbTimeZone)
             {
-                int temp = combo.SelectedIndex;
-                temp = 19 - temp;
-                cfg_info.nTimeZone = temp;
+                cfg_info.nTimeZone = 19 - combo.SelectedIndex;
             }
 
         }
@@ -936,22 +917,22 @@ namespace Lorvotro.BlackBox{
             var slide = sender as Slider;
             if (slide == sliderBrightness)
             {
-                double brightness = (double)sliderBrightness.Value / 99;
-                int moveMargin = (int)((double)imgBri.Width - ((double)imgBri.Width * brightness));
+                double brightness = sliderBrightness.Value / 99;
+                int moveMargin = (int)(imgBri.Width - imgBri.Width * brightness);
                 imgBri.Margin = new Thickness(0, 3, moveMargin, 3);
                 cfg_info.camera_config[0].nBrightness = (int)e.NewValue;
             }
             else if (slide == sliderContrast)
             {
-                double contrast = (double)sliderContrast.Value / 99;
-                int moveMargin = (int)((double)imgCon.Width - ((double)imgCon.Width * contrast));
+                double contrast = sliderContrast.Value / 99;
+                int moveMargin = (int)(imgCon.Width - imgCon.Width * contrast);
                 imgCon.Margin = new Thickness(0, 3, moveMargin, 3);
                 cfg_info.camera_config[0].nContrast = (int)e.NewValue;
             }
             else if (slide == sliderColor)
             {
-                double saturation = (double)sliderColor.Value / 99;
-                int moveMargin = (int)((double)imgCol.Width - ((double)imgCol.Width * saturation));
+                double saturation = sliderColor.Value / 99;
+                int moveMargin = (int)(imgCol.Width - imgCol.Width * saturation);
                 imgCol.Margin = new Thickness(0, 3, moveMargin, 3);
                 cfg_info.camera_config[0].nSharpness = (int)e.NewValue;
             }
@@ -1045,10 +1026,7 @@ namespace Lorvotro.BlackBox{
 
             Point pos = e.GetPosition(sd);
             sd.Value = pos.X / (sd.ActualWidth / (sd.Maximum - sd.Minimum));
-
-            uint inputValue = 0;
-            inputValue = (uint)sd.Value;
-            sd.Value = (double)inputValue;
+            sd.Value = (uint)sd.Value;
         }
 
         private void slider_PreviewKeyDown(object sender, KeyEventArgs e)
@@ -1078,7 +1056,6 @@ namespace Lorvotro.BlackBox{
 
         private void SensorSlider_PreviewKeyDown(object sender, KeyEventArgs e)
         {
-            Slider sd = sender as Slider;
             if (e.Key == Key.Up || e.Key == Key.Down)
             {
                 e.Handled = true;
@@ -1094,18 +1071,15 @@ namespace Lorvotro.BlackBox{
 
             sd.Value = pos.X / (sd.ActualWidth / (sd.Maximum - sd.Minimum));
 
-            uint dummyIntVal = 0;
-            double decimalness = 0;
-
-            dummyIntVal = (uint)sd.Value;
-            decimalness = sd.Value - dummyIntVal;
+            uint intValue = (uint)sd.Value;
+            double decimalness = sd.Value - intValue;
             if (decimalness < 0.5)
             {
-                sd.Value = (double)dummyIntVal;
+                sd.Value = intValue;
             }
             else
             {
-                sd.Value = (double)(dummyIntVal + 1);
+                sd.Value = intValue + 1;
             }
         }
     }
