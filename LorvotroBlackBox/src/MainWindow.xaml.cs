@@ -319,8 +319,8 @@ namespace Lorvotro.BlackBox
             Point zoomEnd = e.GetPosition(gridVideo);
             int x1 = (int)Math.Max(0, Math.Min(zoomStart.X, zoomEnd.X));
             int y1 = (int)Math.Max(0, Math.Min(zoomStart.Y, zoomEnd.Y));
-            int x2 = (int)Math.Min((int)gridVideo.ActualWidth, Math.Max(zoomStart.X, zoomEnd.X));
-            int y2 = (int)Math.Min((int)gridVideo.ActualHeight, Math.Max(zoomStart.Y, zoomEnd.Y));
+            int x2 = (int)Math.Min(gridVideo.ActualWidth, Math.Max(zoomStart.X, zoomEnd.X));
+            int y2 = (int)Math.Min(gridVideo.ActualHeight, Math.Max(zoomStart.Y, zoomEnd.Y));
             if (x2 <= x1 || y2 <= y1 || zoomWindowOn)
             {
                 return;

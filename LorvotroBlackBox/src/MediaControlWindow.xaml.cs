@@ -45,10 +45,7 @@ namespace Lorvotro.BlackBox
         {
             Point p = e.GetPosition(this);
 
-            double x = p.X;
-            double y = p.Y;
-
-            if (y < this.ActualHeight)
+            if (p.Y < this.ActualHeight)
             {
                 this.Visibility = Visibility.Visible;
             }
@@ -232,8 +229,7 @@ namespace Lorvotro.BlackBox
             Point p = e.GetPosition(s);
             //获取s上鼠标的坐标位置
 
-            double newValue = 0;
-            newValue = p.X / (s.ActualWidth / (s.Maximum - s.Minimum));
+            double newValue = p.X / (s.ActualWidth / (s.Maximum - s.Minimum));
             //ActualWidth是实际宽度，而Width就是这个空间设计时能够的最大宽度，注意两种概念宽度可能不一样
             //用鼠标的X位置除一个比值（每个单位长度的值）得到Slider滑块新的位置
             if (s == MDmediaSlider)

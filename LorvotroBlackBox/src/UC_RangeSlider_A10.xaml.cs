@@ -69,11 +69,7 @@ namespace Lorvotro.BlackBox
 
         private string GetResourceString(string strID)
         {
-            String strResult = null;
-
-            strResult = (String)FindResource(strID);
-
-            return strResult;
+            return (String)FindResource(strID);
         }
 
         private void lowerSlider_ValueChanged(object sender, RoutedPropertyChangedEventArgs<double> e)

@@ -72,11 +72,7 @@ namespace Lorvotro.BlackBox
 
         private string GetResourceString(string strID)
         {
-            String strResult = null;
-
-            strResult = (String)FindResource(strID);
-
-            return strResult;
+            return (String)FindResource(strID);
         }
 
         /// <summary>

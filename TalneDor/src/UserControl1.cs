@@ -35,7 +35,7 @@ namespace TalneDor
                     filelist = Directory.GetFiles("Language");
                     filelistCount = filelist.Length;
                 }
-                catch (System.Exception e)
+                catch (System.Exception)
                 {
                     filelistCount = 0;
                 }
