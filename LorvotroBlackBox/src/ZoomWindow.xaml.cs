@@ -147,7 +147,6 @@ namespace Lorvotro.BlackBox
         public void SetBitmapCnt()
         {
             currentfullPath = currentPath + "\\zoomcap.jpg";
-            myBitmap.StreamSource.Dispose();
             this.myBitmap = new BitmapImage();
 
             myBitmap.BeginInit();
